@@ -24,12 +24,12 @@ public class CSVReader
 	
 	void init() {
 		// Делим на строки
-		string[] lines = _text.Split(","[0]);
+		string[] lines = _text.Split("\n"[0]);
 
 
 		_data = new List<List<string>> ();
 		
-		// Records come from the comma split, and cells from the tab split.
+		// Records come from the line split, and cells from the tab split.
 		for(int i = 0; i < lines.Length; i++) {
 			int j;
 			string[] chunks = lines[i].Split("\t"[0]);

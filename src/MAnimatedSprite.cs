@@ -111,6 +111,7 @@ public class MAnimatedSprite : MSprite {
 		_current = _startFrame;
 		showCurrentFrame();
 		
+		time = 0;
 		playing = true;
 	}
 	

@@ -63,6 +63,7 @@ public class MScene : MonoBehaviour {
 	
 	private void resizeBase(){
 		screenSize.Set( Screen.width, Screen.height );
+		MApplication.instance.resize();
 	}
 	
 	private void resizeGUI(){
