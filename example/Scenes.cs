@@ -53,12 +53,12 @@ public static class Scenes {
 	}
 
 	/// <summary>A blank placeholder image.</summary>
-	static Sprite Blank(string name, int width = 100, int height = 100) =>
+	public static Sprite Blank(string name, int width = 100, int height = 100) =>
 		Sprite.Create(new Texture2D(width, height) { name = name }, new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f));
 
 	static AudioClip Silence() => AudioClip.Create("placeholder", 4410, 1, 44100, false);
 
-	static void Cameras() {
+	public static void Cameras() {
 		foreach (string name in new[] { "Main Camera", "UICamera" }) {
 			GameObject cam = Obj(name, null, typeof(Camera));
 			cam.transform.position = new Vector3(0, 0, -10);

@@ -38,6 +38,8 @@ namespace UnityEngine {
 			activeScene = pendingScene = -1;
 			frameCount = 0;
 			Time.Reset();
+			Input.held = false;
+			Input.EndFrame();
 			Application.quitRequested = false;
 		}
 
