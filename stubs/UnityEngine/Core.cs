@@ -36,7 +36,7 @@ namespace UnityEngine {
 			for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					bool engine = t.Assembly == typeof(Object).Assembly;
-					if (f.IsNotSerialized || !(f.IsPublic || engine || f.IsDefined(typeof(SerializeField)))) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || engine || f.IsDefined(typeof(SerializeField)))) continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}
 		}

@@ -248,6 +248,7 @@ namespace UnityEngine {
 
 		static void Describe(GameObject g, int depth, StringBuilder s) {
 			s.Append(new string(' ', depth * 2)).Append(g.name);
+			if (g.transform.localScale.x != 1) s.Append($" [scale {g.transform.localScale.x:0.##}]");
 			foreach (Component c in g.components) {
 				if (c is Behaviour b && !b.enabled) continue;
 				string about = c switch {
@@ -256,11 +257,14 @@ namespace UnityEngine {
 					InputField f => $"[input \"{f.text}\"]",
 					Slider sl => $"[slider {sl.value:0.##}]",
 					Image i when i.sprite != null => $"[{i.sprite.name}]",
+					RawImage r when r.texture != null => $"[{r.texture.GetType().Name} {r.texture.width}x{r.texture.height}]",
 					Button bt => bt.interactable ? "[button]" : "[button off]",
 					Collider2D => "[button]",
+					AudioSource a when a.isPlaying => "[playing]",
 					_ => null
 				};
-				if (about != null) s.Append(' ').Append(about);
+				if (c is Graphic gr && gr.color != Color.white) about += $" [color {gr.color.r:0.##} {gr.color.g:0.##} {gr.color.b:0.##}]";
+				if (about != null) s.Append(' ').Append(about.Trim());
 			}
 			s.Append('\n');
 			foreach (Transform child in g.transform.children.ToList())
