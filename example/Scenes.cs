@@ -108,7 +108,6 @@ public static class Scenes {
 		Rate(main);
 
 		menu.tutorialPanel = Panel("TutorialPanel", area);
-		Label("TutorialText", menu.tutorialPanel.transform, "Tap the keys to play.");
 		Btn("TutorialNext", menu.tutorialPanel.transform, menu.PlayButton);
 
 		menu.socialPanel = Panel("SocialPanel", area);
@@ -135,7 +134,6 @@ public static class Scenes {
 		levels.buttonPrefab = LevelPrefab();
 
 		menu.loadingPanel = Panel("LoadingPanel", area);
-		Label("LoadingText", menu.loadingPanel.transform, "Loading...");
 
 		menu.exitPanel = Panel("ExitPanel", area);
 		ExitDialog(menu.exitPanel.transform);
@@ -248,7 +246,6 @@ public static class Scenes {
 		Btn("PauseButton", game.gamePanel.transform, game.OnPause);
 		Btn("AchievementsButton", game.gamePanel.transform, game.AchievementsButton, "achievements");
 		game.userPanel = Panel("UserPanel", canvas);
-		Label("LevelName", game.userPanel.transform, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 
 		game.pausePanel = Panel("PausePanel", canvas);
 		Btn("ResumeButton", game.pausePanel.transform, game.OnBack);
@@ -270,7 +267,6 @@ public static class Scenes {
 		stars.stars = new[] { Img("Star1", stars.transform), Img("Star2", stars.transform), Img("Star3", stars.transform) };
 
 		game.loadingPanel = Panel("LoadingPanel", canvas);
-		Label("LoadingText", game.loadingPanel.transform, "Loading...");
 		game.replayRequestPanel = Panel("ReplayRequestPanel", canvas);
 		game.FacebookLoginButton = Btn("FacebookLoginButton", game.replayRequestPanel.transform, game.FBButton_OnClick).gameObject;
 		game.RewardedVideoButton = Btn("RewardedVideoButton", game.replayRequestPanel.transform, game.RVButton_OnClick).gameObject;

@@ -43,6 +43,33 @@ public class KitTests {
 	}
 
 	[Fact]
+	public void MButtonClicksOnceForTheFingerThatPressedIt() {
+		Fresh();
+		Scenes.Cameras();
+		var button = Sprite<MButton>("Ok", 200, 100, typeof(BoxCollider2D), typeof(MButton));
+		var other = Sprite<MButton>("Other", 200, 100, typeof(BoxCollider2D), typeof(MButton));
+		other.transform.position = new Vector3(3, 0);
+		int clicks = 0;
+		button.onClick = b => clicks++;
+		Engine.Frame();
+		Vector2 at = Camera.main.WorldToScreenPoint(Vector3.zero), off = Camera.main.WorldToScreenPoint(other.transform.position);
+		Engine.Touch(new Touch { fingerId = 4, position = at, phase = TouchPhase.Began });
+		Engine.Frame();
+		Assert.Equal(0.8f, button.scaleX, 3);
+		Engine.Touch(new Touch { fingerId = 4, position = at, phase = TouchPhase.Ended });
+		Engine.Frame();
+		Assert.Equal(1, clicks);
+		Engine.Touch(new Touch { fingerId = 4, position = at, phase = TouchPhase.Began });
+		Engine.Frame();
+		Engine.Touch(new Touch { fingerId = 4, position = off, phase = TouchPhase.Moved });
+		Engine.Frame();
+		Engine.Touch(new Touch { fingerId = 4, position = off, phase = TouchPhase.Ended });
+		Engine.Frame();
+		Assert.Equal(1, clicks);
+		Assert.Empty(MButton.mapForTouch);
+	}
+
+	[Fact]
 	public void SpritesMeasureTheirTreeAndLabelsFollowTheirText() {
 		Fresh();
 		var row = Sprite<MSprite>("Row", 200, 100, typeof(MSprite));

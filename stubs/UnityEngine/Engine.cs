@@ -110,7 +110,7 @@ namespace UnityEngine {
 			Time.Advance(Step);
 			Starts();
 			SendAll("FixedUpdate");
-			if (Input.down) dragged = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero).collider?.gameObject;
+			if (Input.down && Camera.main != null) dragged = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero).collider?.gameObject;
 			if (Input.held && dragged != null && dragged.live)
 				foreach (Behaviour b in dragged.components.OfType<Behaviour>().ToList()) Send(b, "OnMouseDrag");
 			SendAll("Update");
