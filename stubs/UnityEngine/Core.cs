@@ -81,7 +81,6 @@ namespace UnityEngine {
 		public string tag = "Untagged";
 		public bool activeSelf { get; private set; } = true;
 		public Transform transform { get; private set; }
-		public GameObject gameObject => this;
 		public override string name { get; set; }
 
 		public GameObject(string name = "New Game Object", params Type[] components) {
@@ -96,7 +95,6 @@ namespace UnityEngine {
 			name = source.name;
 			tag = source.tag;
 			activeSelf = source.activeSelf;
-			asset = false;
 			transform = (Transform)source.transform.MemberwiseCopy();
 			transform.children = new List<Transform>();
 			Attach(transform);

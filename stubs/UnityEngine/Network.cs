@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's WWW and WWWForm: a real HTTP request through HttpClient, which
 // honours HTTP_PROXY. The request runs in the background; a coroutine that yields it waits until done.
-using System;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -15,7 +14,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public class WWW : IDisposable {
+	public class WWW {
 		static readonly HttpClient client = new HttpClient();
 		readonly Task<byte[]> request;
 
@@ -37,6 +36,5 @@ namespace UnityEngine {
 		public string error => request.IsFaulted ? request.Exception.InnerException.Message : null;
 		public byte[] bytes => request.IsCompletedSuccessfully ? request.Result : new byte[0];
 		public string text => System.Text.Encoding.UTF8.GetString(bytes);
-		public void Dispose() { }
 	}
 }

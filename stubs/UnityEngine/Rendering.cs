@@ -146,10 +146,8 @@ namespace UnityEngine {
 	/// <summary>A stand-in camera device: one front-facing camera that shows nothing.</summary>
 	public class WebCamTexture : Texture {
 		public static WebCamDevice[] devices => new[] { new WebCamDevice { name = "Stand-in Front Camera", isFrontFacing = true } };
-		public string deviceName { get; private set; }
 		public bool isPlaying { get; private set; }
 		public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight) {
-			this.deviceName = deviceName;
 			width = requestedWidth;
 			height = requestedHeight;
 		}
@@ -203,7 +201,7 @@ namespace UnityEngine {
 	}
 
 	public class BoxCollider2D : Collider2D {
-		public Vector2 size = Vector2.one;
+		public Vector2 size = new Vector2(1, 1);
 		internal override bool Holds(Vector2 p) {
 			Vector3 c = transform.TransformPoint(offset), s = transform.lossyScale;
 			return Math.Abs(p.x - c.x) <= Math.Abs(size.x * s.x) / 2 && Math.Abs(p.y - c.y) <= Math.Abs(size.y * s.y) / 2;

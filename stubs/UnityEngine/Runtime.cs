@@ -63,7 +63,7 @@ namespace UnityEngine {
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
-	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
+	public enum RuntimePlatform { LinuxPlayer, Android }
 
 	public static class Application {
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
@@ -99,7 +99,6 @@ namespace UnityEngine {
 		public static void SetInt(string key, int value) => Set(key, "i:", value.ToString());
 		public static void SetFloat(string key, float value) => Set(key, "f:", value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
 		public static void SetString(string key, string value) => Set(key, "s:", value);
-		public static bool HasKey(string key) => values.ContainsKey(key);
 		public static void DeleteAll() { values.Clear(); Save(); }
 		public static void Save() => File.WriteAllText(file, JsonSerializer.Serialize(values));
 	}
@@ -139,12 +138,11 @@ namespace UnityEngine {
 namespace UnityEngine.SceneManagement {
 	public struct Scene {
 		public string name;
-		public int buildIndex;
 	}
 
 	public static class SceneManager {
 		public static int sceneCountInBuildSettings => Engine.scenes.Count;
-		public static Scene GetActiveScene() => new Scene { name = Engine.activeScene < 0 ? "" : Engine.scenes[Engine.activeScene].name, buildIndex = Engine.activeScene };
+		public static Scene GetActiveScene() => new Scene { name = Engine.activeScene < 0 ? "" : Engine.scenes[Engine.activeScene].name };
 		/// <summary>The load happens at the end of the frame.</summary>
 		public static void LoadScene(int index) => Engine.pendingScene = index;
 		public static void LoadScene(string name) => LoadScene(Engine.scenes.FindIndex(s => s.name == name));

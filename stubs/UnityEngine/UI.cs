@@ -11,7 +11,6 @@ namespace UnityEngine.Events {
 	public class UnityEvent : UnityEventBase {
 		readonly List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) => calls.Add(call);
-		public void RemoveAllListeners() => calls.Clear();
 		public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
 	}
 
@@ -65,14 +64,13 @@ namespace UnityEngine.UI {
 	public class Slider : Selectable {
 		public class SliderEvent : UnityEvent<float> { }
 		public SliderEvent onValueChanged = new SliderEvent();
-		public float minValue = 0, maxValue = 1;
 		float current;
 
-		/// <summary>Clamped to the range; a change raises onValueChanged.</summary>
+		/// <summary>Clamped to 0..1; a change raises onValueChanged.</summary>
 		public float value {
 			get => current;
 			set {
-				float v = Math.Clamp(value, minValue, maxValue);
+				float v = Math.Clamp(value, 0, 1);
 				if (v == current) return;
 				current = v;
 				onValueChanged.Invoke(v);
