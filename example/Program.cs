@@ -30,3 +30,4 @@ while (!Application.quitRequested && (line = Console.ReadLine()) != null) {
 		Console.WriteLine("Error: " + e.Message);
 	}
 }
+PlayerPrefs.Save();

@@ -132,7 +132,7 @@ public class MenuTests {
 		Engine.Load("Menu");
 		Get<RectTransform>("MainArea").anchoredPosition = new Vector2(5, 5);
 		Engine.Frame();
-		Assert.Equal(Vector2.zero.x, Get<RectTransform>("MainArea").anchoredPosition.x);
+		Assert.Equal(0, Get<RectTransform>("MainArea").anchoredPosition.x);
 		MApplication app = MApplication.instance;
 		Assert.Equal(new Rect(0, 112.5f, 1280, 607.5f), app.viewArea);
 		Assert.Equal(6.075f, app.worldViewArea.height, 3);

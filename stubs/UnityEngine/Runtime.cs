@@ -83,14 +83,14 @@ namespace UnityEngine {
 		public static void LogException(Exception e) => Console.WriteLine("Exception: " + e);
 	}
 
-	/// <summary>Kept in PlayerPrefs.json beside the program, written on every change.</summary>
+	/// <summary>Kept in PlayerPrefs.json beside the program, written by Save, as the host does on quit.</summary>
 	public static class PlayerPrefs {
 		static readonly string file = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.json");
 		static readonly Dictionary<string, string> values = File.Exists(file)
 			? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(file)) : new Dictionary<string, string>();
 
 		static string Get(string key, string type) => values.TryGetValue(key, out string v) && v.StartsWith(type) ? v.Substring(2) : null;
-		static void Set(string key, string type, string value) { values[key] = type + value; Save(); }
+		static void Set(string key, string type, string value) => values[key] = type + value;
 
 		public static int GetInt(string key, int defaultValue = 0) => Get(key, "i:") is string v ? int.Parse(v) : defaultValue;
 		public static float GetFloat(string key, float defaultValue = 0) =>
@@ -99,7 +99,7 @@ namespace UnityEngine {
 		public static void SetInt(string key, int value) => Set(key, "i:", value.ToString());
 		public static void SetFloat(string key, float value) => Set(key, "f:", value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
 		public static void SetString(string key, string value) => Set(key, "s:", value);
-		public static void DeleteAll() { values.Clear(); Save(); }
+		public static void DeleteAll() => values.Clear();
 		public static void Save() => File.WriteAllText(file, JsonSerializer.Serialize(values));
 	}
 
