@@ -28,6 +28,7 @@ public class AchievementPanel : MonoBehaviour
 			if (!ach.rewardReceived && ach.Unlocked && ach.RewardedGold > 0) {
 				rewardButton.gameObject.SetActive(true);
 				rewardButton.GetComponentInChildren<Text>().text = "+" + ach.RewardedGold;
+				rewardButton.onClick.RemoveAllListeners();
 				rewardButton.onClick.AddListener(() => {
 					ach.rewardReceived = true;
 					AchievementsManager.AddGold(ach.RewardedGold);

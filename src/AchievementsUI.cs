@@ -31,7 +31,7 @@ public class AchievementsUI : MonoBehaviour {
 	}
 
 	void Update() {
-		if (Input.GetKeyDown(KeyCode.Escape)) {
+		if (Input.GetKeyDown(KeyCode.Escape) && profileWindow.gameObject.activeSelf) {
 			CloseProfileWindow();
 		}
 	}

@@ -13,7 +13,7 @@ public class AudioListenerRecorder : MonoBehaviour {
 	}
 
 	public void StartRecording() {
-		samples.Clear();
+		lock (samples) samples.Clear();
 		isRecording = true;
 	}
 
@@ -22,15 +22,17 @@ public class AudioListenerRecorder : MonoBehaviour {
 	}
 
 	public AudioClip GetClip() {
-		if(samples.Count == 0)
-			return null;
+		lock (samples) {
+			if(samples.Count == 0)
+				return null;
 
-		// fixed this for correct playback:
-		//http://forum.unity3d.com/threads/accessing-multi-channel-audio-data-using-onaudiofilterread.85076/#post-1702631
-		AudioClip clip = AudioClip.Create("Recorded", (int)samples.Count / 2, this.channels, AudioSettings.outputSampleRate,false);
-		clip.SetData(samples.ToArray(), 0);
+			// fixed this for correct playback:
+			//http://forum.unity3d.com/threads/accessing-multi-channel-audio-data-using-onaudiofilterread.85076/#post-1702631
+			AudioClip clip = AudioClip.Create("Recorded", (int)samples.Count / this.channels, this.channels, AudioSettings.outputSampleRate,false);
+			clip.SetData(samples.ToArray(), 0);
 
-		return clip;
+			return clip;
+		}
 	}
 
 	/// <summary>
@@ -40,8 +42,10 @@ public class AudioListenerRecorder : MonoBehaviour {
 	void OnAudioFilterRead(float[] buffer, int channels) {
 		if(isRecording)
 		{
-			samples.AddRange(buffer);
-			this.channels = channels;
+			lock (samples) {
+				samples.AddRange(buffer);
+				this.channels = channels;
+			}
 		}
 	}
 

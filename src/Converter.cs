@@ -42,8 +42,9 @@ public class Converter : MonoBehaviour {
 		string raw = Encoding.Default.GetString (www.bytes);
 
 		// Takes the first "Url" value, found by plain text search of the reply rather than by
-		// parsing it.
-		Url = Substrings (raw, "\"Url\":\"", "\"", 0, StringComparison.OrdinalIgnoreCase) [0];
+		// parsing it, or null when a failed upload's reply has none.
+		string[] urls = Substrings (raw, "\"Url\":\"", "\"", 0, StringComparison.OrdinalIgnoreCase);
+		Url = urls.Length > 0 ? urls [0] : null;
 
 		// The cleanup below runs only when a listener is attached.
 		if(OnUploaded != null) {

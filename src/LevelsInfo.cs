@@ -24,8 +24,8 @@ public class LevelsInfo : MonoBehaviour
     void Start() {
         LevelsCount = levelsCount;
         HasLevels = hasLevels;
-        if (!onlyOneLvlsScene && LevelsCount > SceneManager.sceneCountInBuildSettings + 1) {
-            Debug.LogError("ERROR: 'LevelsCount > Application.levelCount + 1'");
+        if (!onlyOneLvlsScene && LevelsCount > SceneManager.sceneCountInBuildSettings - 1) {
+            Debug.LogError("ERROR: 'LevelsCount > Application.levelCount - 1'");
             LevelsCount = levelsCount = SceneManager.sceneCountInBuildSettings - 1;
         }
         OnlyOneLvlsScene = onlyOneLvlsScene;

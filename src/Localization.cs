@@ -27,11 +27,12 @@ public class Localization
  }
 
  /// <summary>
- /// A key with no entry for the language comes back as itself.
+ /// A key with no entry for the language, or asked before the menu has set the dictionary, comes
+ /// back as itself.
  /// </summary>
  public static string getText(string key)
  {
-  XElement entry = dictionary.Elements("text").FirstOrDefault(e => (string)e.Attribute("key") == key);
+  XElement entry = dictionary == null ? null : dictionary.Elements("text").FirstOrDefault(e => (string)e.Attribute("key") == key);
   XElement text = entry == null ? null : entry.Element(language);
   return text == null ? key : text.Value;
  }

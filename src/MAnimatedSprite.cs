@@ -105,8 +105,7 @@ public class MAnimatedSprite : MSprite {
 		this.once = once;
 		
 		// A completion callback is stored only for one-shot playback.
-		if(once)
-			_complete = complete;
+		_complete = once ? complete : null;
 		
 		_current = _startFrame;
 		showCurrentFrame();

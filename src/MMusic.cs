@@ -76,6 +76,7 @@ public class MMusic : MonoBehaviour
 
  private void OnDestroy()
  {
-  musics.Remove (name);
+  if (ReferenceEquals(musics[name], this))
+   musics.Remove (name);
  }
 }

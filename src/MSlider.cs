@@ -33,11 +33,11 @@ public class MSlider : MUIComponent {
 		get{return _value;}
 		set{
 			_value = value;
-			// Crops the fill to the value fraction, at least 1 pixel wide. The pivot 0.5/value
-			// stays at the original centre: value 0.5 and width 200 give a 100-pixel rect with
-			// pivot 1.0.
+			// Crops the fill to the value fraction, at least 1 pixel wide. The pivot, half the full
+			// width over the rect width, stays at the original centre: value 0.5 and width 200 give
+			// a 100-pixel rect with pivot 1.0.
 			Rect rect = new Rect( 0, 0, Mathf.Max( 1, _value * fillWidth ), fillHeight );
-			fill.sprite = Sprite.Create(fill.sprite.texture, rect, new Vector2(_value>0? 0.5F/_value: 0 ,0.5f) );
+			fill.sprite = Sprite.Create(fill.sprite.texture, rect, new Vector2(0.5F*fillWidth/rect.width ,0.5f) );
 		}
 	}
 	

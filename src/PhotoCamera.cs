@@ -61,7 +61,7 @@ public class PhotoCamera : MonoBehaviour {
 		// The banner height is left out, so a 1920-pixel screen with a 200-pixel banner gives 1720
 		// rows, read from above the banner.
 		screenshotTexture = new Texture2D (width, height-(int)Banner.rectTransform.rect.height, TextureFormat.RGB24, false);
-		screenshotTexture.ReadPixels (new Rect(0, (int)Banner.rectTransform.rect.height, width, height), 0, 0);
+		screenshotTexture.ReadPixels (new Rect(0, (int)Banner.rectTransform.rect.height, width, height-(int)Banner.rectTransform.rect.height), 0, 0);
 		screenshotTexture.Apply ();
 
 		screenshot = screenshotTexture.EncodeToPNG ();

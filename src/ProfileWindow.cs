@@ -24,9 +24,9 @@ public class ProfileWindow : MonoBehaviour {
 			ap.transform.localScale = Vector3.one;
 			ap.Setup(AchievementsManager.achs[i]);
 			achievementPanels.Add(ap);
-			playerXPField.text = AchievementsManager.CurrentXP + " / " + AchievementsManager.XPToNextLevel;
-			playerLvlField.text = (AchievementsManager.CurrentLvl+1).ToString();
-			playerGoldField.text = AchievementsManager.CurrentGold.ToString();
 		}
+		playerXPField.text = AchievementsManager.CurrentXP + " / " + AchievementsManager.XPToNextLevel;
+		playerLvlField.text = (AchievementsManager.CurrentLvl+1).ToString();
+		playerGoldField.text = AchievementsManager.CurrentGold.ToString();
 	}
 }

@@ -16,6 +16,7 @@ public class SaveWav : MonoBehaviour
 
     public static float progress;
     int pintOutputRate;
+    int pintChannels;
 
     /// <summary>
     /// Uses the path field and appends a timestamped name when it lacks .wav. The file is placed
@@ -25,6 +26,7 @@ public class SaveWav : MonoBehaviour
     {
         try
         {
+            string path = this.path;
             if (!path.ToLower().EndsWith(".wav"))
             {
                 path = path + DateTime.Now.ToString("rec_MM-dd-yy_hh-mm-ss") + ".wav";
@@ -78,6 +80,7 @@ public class SaveWav : MonoBehaviour
     void SaveAudioFileRoutine(AudioClip clip, string path)
     {
         pintOutputRate = clip.frequency;
+        pintChannels = clip.channels;
 
         try
         {
@@ -168,24 +171,23 @@ public class SaveWav : MonoBehaviour
         fileStream.Write(subChunk1, 0, 4);
 
 
-        ushort two = 2;
+        ushort channels = (ushort)pintChannels;
         ushort one = 1;
 
         byte[] audioFormat = BitConverter.GetBytes(one);
         fileStream.Write(audioFormat, 0, 2);
 
-        byte[] numChannels = BitConverter.GetBytes(two);
+        byte[] numChannels = BitConverter.GetBytes(channels);
         fileStream.Write(numChannels, 0, 2);
 
         byte[] sampleRate = BitConverter.GetBytes(pintOutputRate);
         fileStream.Write(sampleRate, 0, 4);
 
-        // The byte rate is the rate times 4, matching two channels of 2 bytes each: 44100 Hz gives
-        // 176400.
-        byte[] byteRate = BitConverter.GetBytes(pintOutputRate * 4);
+        // The byte rate is the rate times 2 bytes per channel: 44100 Hz in stereo gives 176400.
+        byte[] byteRate = BitConverter.GetBytes(pintOutputRate * channels * 2);
         fileStream.Write(byteRate, 0, 4);
 
-        ushort blockAlign = (ushort)4;
+        ushort blockAlign = (ushort)(channels * 2);
         byte[] blockAlignData = BitConverter.GetBytes(blockAlign);
         fileStream.Write(blockAlignData, 0, 2);
 
@@ -203,6 +205,6 @@ public class SaveWav : MonoBehaviour
     public float GetEstimatedWavSizeMB(AudioClip clip)
     {
         // Counts 2 bytes per sample, so 44100 stereo frames come to about 0.17 MB.
-        return GetComponent<AudioSource>().clip.samples * GetComponent<AudioSource>().clip.channels * 2 / 1024f / 1024f;
+        return clip.samples * clip.channels * 2 / 1024f / 1024f;
     }
 }

@@ -74,6 +74,8 @@ public class LevelTests {
 		Assert.True(Active("ReplayRequestPanel"));
 		Assert.True(Active("FacebookLoginButton"));
 		Assert.Equal(0, Time.timeScale);
+		Engine.Key(KeyCode.Escape);
+		Assert.Equal(0, Time.timeScale);
 		Engine.Click("RewardedVideoButton");
 		Assert.True(Active("ReplayDonePanel"));
 		Assert.True(UserProfile.RewardedVideoShowed);

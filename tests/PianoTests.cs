@@ -63,6 +63,11 @@ public class PianoTests {
 		Assert.Equal(176400, BitConverter.ToInt32(wav, 28));
 		Assert.Equal(4000, BitConverter.ToInt32(wav, 40));
 		Assert.Equal(16383, BitConverter.ToInt16(wav, 44));
+		var saver = new GameObject("MonoSaver").AddComponent<SaveWav>();
+		saver.Save(Tone(), path);
+		wav = File.ReadAllBytes(path);
+		Assert.Equal((1, 88200, 2), (BitConverter.ToInt16(wav, 22), BitConverter.ToInt32(wav, 28), BitConverter.ToInt16(wav, 32)));
+		Assert.Equal(4000 / 1024f / 1024f, saver.GetEstimatedWavSizeMB(clip));
 	}
 
 	[Fact]
@@ -83,6 +88,11 @@ public class PianoTests {
 		byte[] stored = new HttpClient(new HttpClientHandler { Proxy = proxy }).GetByteArrayAsync(url).Result;
 		Assert.Equal(File.ReadAllBytes(file), stored);
 		server.StopAsync().Wait();
+		bool delivered = false;
+		converter.OnUploaded += u => delivered = true;
+		converter.GetFile(file);
+		for (int i = 0; i < 1000 && !delivered; i++) { Thread.Sleep(5); Engine.Frame(); }
+		Assert.Null(converter.Url);
 	}
 
 	[Fact]
@@ -106,7 +116,7 @@ public class PianoTests {
 		var photo = Get<PhotoCamera>("PhotoCamera");
 		var camera = (WebCamTexture)Get<RawImage>("PhotoCamera").texture;
 		Assert.True(camera.isPlaying);
-		Engine.Click("PhotoButton");
+		Assert.DoesNotContain("out of bounds", Output(() => Engine.Click("PhotoButton")));
 		Assert.True(Active("Step4"));
 		byte[] png = PhotoCamera.screenshot;
 		Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4));

@@ -44,6 +44,7 @@ public class RuleTests {
 		AchievementsManager.AddProgress("winner", 1);
 		AchievementsManager.AddProgress("nobody", 1);
 		Engine.Click("AchievementsButton");
+		GameObject.Find("AchievementList").transform.GetChild(0).GetComponent<AchievementPanel>().Setup(AchievementsManager.GetAchievementByID("winner"));
 		Engine.Click("Reward");
 		Achievement winner = AchievementsManager.GetAchievementByID("winner");
 		Assert.Equal(10, AchievementsManager.CurrentGold);

@@ -87,10 +87,14 @@ namespace UnityEngine {
 
 		static int ReadInt(byte[] b, int at) => b[at] << 24 | b[at + 1] << 16 | b[at + 2] << 8 | b[at + 3];
 
-		/// <summary>Reads the stand-in screen, which is blank (black), into the texture at x, y.</summary>
+		/// <summary>Reads the stand-in screen, which is blank (black), into the texture at x, y; a rect past the screen or the texture reads nothing.</summary>
 		public void ReadPixels(Rect source, int x, int y) {
-			for (int row = y; row < Math.Min(height, y + (int)source.height); row++)
-				for (int col = x; col < Math.Min(width, x + (int)source.width); col++) {
+			if (source.x < 0 || source.y < 0 || source.xMax > Screen.width || source.yMax > Screen.height || x + source.width > width || y + source.height > height) {
+				Debug.LogError("Trying to read pixels out of bounds");
+				return;
+			}
+			for (int row = y; row < y + (int)source.height; row++)
+				for (int col = x; col < x + (int)source.width; col++) {
 					int i = (row * width + col) * 4;
 					pixels[i] = pixels[i + 1] = pixels[i + 2] = 0;
 					pixels[i + 3] = 255;
