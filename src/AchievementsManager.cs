@@ -86,7 +86,7 @@ public class AchievementsManager
 		}
 	}
 
-	#region Achievemnts Methods
+	#region Achievements Methods
 	public static void AddProgress(string id, int count) {
 		Achievement ach = GetAchievementByID(id);
 		if (ach != null) {

@@ -62,14 +62,14 @@ public class Converter : MonoBehaviour {
 	/// Returns every piece between left and right and continues after each right marker. An
 	/// unmatched left ends the scan, so "a[1]b[2" with "[" and "]" gives only "1".
 	/// </summary>
-	public string[] Substrings (string str, string left, string right, int startIndex, StringComparison comparsion = StringComparison.OrdinalIgnoreCase) {
+	public string[] Substrings (string str, string left, string right, int startIndex, StringComparison comparison = StringComparison.OrdinalIgnoreCase) {
 		int pos1;
 		var startPos = startIndex;
 		var lst = new List<string>();
 
-		while((pos1 = str.IndexOf(left, startPos, comparsion)) != -1) {
+		while((pos1 = str.IndexOf(left, startPos, comparison)) != -1) {
 			int rightStart = pos1 + left.Length;
-			int pos2 = str.IndexOf(right, rightStart, comparsion);
+			int pos2 = str.IndexOf(right, rightStart, comparison);
 
 			if(pos2 == -1) {
 				break;

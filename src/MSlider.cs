@@ -52,13 +52,13 @@ public class MSlider : MUIComponent {
 				                         Mathf.Max( -half, cursorDistance.x/transform.localScale.x / MApplication.instance.scaleFactor ) );
 			
 			// Measured from the left edge, so a cursor at the centre gives value 0.5.
-			float fillWidth2 = Mathf.Max(1, half + cursorX);
+			float cursorFillWidth = Mathf.Max(1, half + cursorX);
 			_value = Mathf.Max( 0,
-				                              Mathf.Min( 1, fillWidth2 / fillWidth ) );
+				                              Mathf.Min( 1, cursorFillWidth / fillWidth ) );
 			
-			Rect rect = new Rect( 0, 0, fillWidth2, fillHeight );
+			Rect rect = new Rect( 0, 0, cursorFillWidth, fillHeight );
 			// Same pivot rule as the value setter, so the left edge does not move.
-			fill.sprite = Sprite.Create(fill.sprite.texture, rect, new Vector2( half/fillWidth2, 0.5f));
+			fill.sprite = Sprite.Create(fill.sprite.texture, rect, new Vector2( half/cursorFillWidth, 0.5f));
 			if(onUpdate!=null)
 				onUpdate(this);
 		}

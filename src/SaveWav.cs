@@ -192,8 +192,8 @@ public class SaveWav : MonoBehaviour
         fileStream.Write(blockAlignData, 0, 2);
 
         ushort bitsPerSample = 16;
-        byte[] dubBitsPerSample = BitConverter.GetBytes(bitsPerSample);
-        fileStream.Write(dubBitsPerSample, 0, 2);
+        byte[] bitsPerSampleData = BitConverter.GetBytes(bitsPerSample);
+        fileStream.Write(bitsPerSampleData, 0, 2);
 
         byte[] subChunk2 = System.Text.Encoding.UTF8.GetBytes("data");
         fileStream.Write(subChunk2, 0, 4);

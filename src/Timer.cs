@@ -9,7 +9,7 @@ public class Timer : MonoBehaviour
 	private int count = 0;
 	private int timeMS = 0;
 	public delegate void Func(Timer target);
-	public Func timerHendler;
+	public Func timerHandler;
 	public void newTimer(int _count, int _timeMS){
 		counter = 0;
 		count = _count;
@@ -20,7 +20,7 @@ public class Timer : MonoBehaviour
 	/// </summary>
 	public void start() {
 		if (counter < count) {
-			StartCoroutine(MyMethod(count, timeMS));
+			StartCoroutine(Tick(count, timeMS));
 		}
 	}
 	
@@ -34,13 +34,13 @@ public class Timer : MonoBehaviour
 	/// Counts one tick, waits timeMS milliseconds, then calls the handler and reschedules until
 	/// count ticks. Three ticks of 500 ms take 1.5 s.
 	/// </summary>
-	IEnumerator MyMethod(int count, int timeMS) {
+	IEnumerator Tick(int count, int timeMS) {
 		counter++;
 		yield return new WaitForSeconds(timeMS / 1000f);
 		if (!_pause)	{
-			timerHendler(this);
+			timerHandler(this);
 			if (counter < count) {
-				StartCoroutine(MyMethod(count, timeMS));}
+				StartCoroutine(Tick(count, timeMS));}
 			}
 		else {
 			// A paused tick is uncounted and clears the pause, so start can resume it.

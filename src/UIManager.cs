@@ -62,10 +62,10 @@ public class UIManager : MonoBehaviour
  {
   // canvas must be the root RectTransform before Update runs, because ScreenSizeDelta reads it.
   canvas = transform.root as RectTransform;
-  ResiseBackground();
+  ResizeBackground();
  }
 
- private void ResiseBackground()
+ private void ResizeBackground()
  {
   
  }

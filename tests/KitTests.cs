@@ -218,7 +218,7 @@ public class KitTests {
 		Fresh();
 		var timer = new GameObject("Timer").AddComponent<Timer>();
 		int ticks = 0;
-		timer.timerHendler = t => ticks++;
+		timer.timerHandler = t => ticks++;
 		Engine.Frame();
 		timer.newTimer(3, 500);
 		timer.start();
