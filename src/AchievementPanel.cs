@@ -46,7 +46,7 @@ public class AchievementPanel : MonoBehaviour
 			}
 		}
 		if (progressImage != null) {
-			progressImage.fillAmount = (float)achievement.CurrentProgress / (float)achievement.MaxProgress;
+			progressImage.fillAmount = (float)achievement.CurrentProgress / achievement.MaxProgress;
 		}
 	}
 }

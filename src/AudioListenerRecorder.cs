@@ -28,7 +28,7 @@ public class AudioListenerRecorder : MonoBehaviour {
 
 			// fixed this for correct playback:
 			//http://forum.unity3d.com/threads/accessing-multi-channel-audio-data-using-onaudiofilterread.85076/#post-1702631
-			AudioClip clip = AudioClip.Create("Recorded", (int)samples.Count / this.channels, this.channels, AudioSettings.outputSampleRate,false);
+			AudioClip clip = AudioClip.Create("Recorded", samples.Count / this.channels, this.channels, AudioSettings.outputSampleRate,false);
 			clip.SetData(samples.ToArray(), 0);
 
 			return clip;

@@ -38,7 +38,7 @@ public class LevelsInfo : MonoBehaviour
 	void SetupGrid() {
 		buttonPrefab.useStars = useStars;
         for (int i = 1; i <= levelsCount; i++) {
-           Level level = (Level)Instantiate(buttonPrefab);
+           Level level = Instantiate(buttonPrefab);
             level.transform.SetParent(container.transform, false);
             level.transform.localScale = new Vector3(1f, 1f, 1f);
             level.name = "level" + i.ToString();

@@ -29,7 +29,7 @@ public class MButton : MUIComponent {
 
 	
 	public virtual void Start(){
-		baseScale = (Vector2)transform.localScale;
+		baseScale = transform.localScale;
 
 		// The collider matches the rendered size. A circle collider gets half the width as its
 		// radius.

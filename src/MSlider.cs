@@ -43,7 +43,7 @@ public class MSlider : MUIComponent {
 	
 	void OnMouseDrag(){
 		if(fill!=null){
-			Vector3 cursorDistance = (Vector3) Input.mousePosition - Camera.main.WorldToScreenPoint(transform.position);
+			Vector3 cursorDistance = Input.mousePosition - Camera.main.WorldToScreenPoint(transform.position);
 
 			float half = fillWidth * 0.5F;
 			

@@ -14,7 +14,7 @@ public class MathUtils
 
  public static float QuadFunc(float a, float b, float c, float x, float z, int pow)
  {
-  return (float)(a * Mathf.Pow(x + z, pow) + b * x + c);
+  return a * Mathf.Pow(x + z, pow) + b * x + c;
  }
  #endregion
 }

@@ -19,7 +19,7 @@ public class ProfileWindow : MonoBehaviour {
 		}
 		achievementPanels.Clear();
 		for (int i = 0; i < AchievementsManager.achs.Count; i++) {
-			AchievementPanel ap = (AchievementPanel)Instantiate(achievementPrefab);
+			AchievementPanel ap = Instantiate(achievementPrefab);
 			ap.transform.SetParent(achievementsContainer.transform);
 			ap.transform.localScale = Vector3.one;
 			ap.Setup(AchievementsManager.achs[i]);

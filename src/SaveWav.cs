@@ -133,15 +133,14 @@ public class SaveWav : MonoBehaviour
 
         byte[] bytesData = new byte[dataSource.Length * 2];
 
-        int rescaleFactor = 32767;
+        int rescaleFactor = short.MaxValue;
 
         for (int i = 0; i < dataSource.Length; i++)
         {
             // Floats in -1..1 map to -32767..32767 and are written in the machine's byte order
             // through BitConverter.
             intData[i] = (short)(dataSource[i] * rescaleFactor);
-            byte[] byteArr = new byte[2];
-            byteArr = BitConverter.GetBytes(intData[i]);
+            byte[] byteArr = BitConverter.GetBytes(intData[i]);
             byteArr.CopyTo(bytesData, i * 2);
         }
 

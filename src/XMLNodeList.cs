@@ -7,8 +7,7 @@ public class XMLNodeList : ArrayList
  /// </summary>
  public XMLNode Pop()
  {
-  XMLNode node = null;
-  node = (XMLNode) this[Count - 1];
+  XMLNode node = (XMLNode) this[Count - 1];
   this.Remove(node);
   return node;
  }
