@@ -39,9 +39,9 @@ public class ScrollingScript : MonoBehaviour {
 				s.scaleY = 1;
 				s.scaleX = 1;
 
-				float os = Mathf.Max (MApplication.instance.worldViewArea.width / s.width, MApplication.instance.worldViewArea.height / s.height);
-				s.scaleY = os;
-				s.scaleX = os;
+				float scale = Mathf.Max (MApplication.instance.worldViewArea.width / s.width, MApplication.instance.worldViewArea.height / s.height);
+				s.scaleY = scale;
+				s.scaleX = scale;
 
 				s.x = MApplication.instance.worldViewArea.x + MApplication.instance.worldViewArea.width * 0.5f;
 				s.y = MApplication.instance.worldViewArea.y + MApplication.instance.worldViewArea.height * 0.5f;
@@ -52,9 +52,9 @@ public class ScrollingScript : MonoBehaviour {
 			{
 				MSprite s = backgroundPart[i].GetComponent<MSprite>();
 				// Every part copies the first part's scale, so all tiles share one size.
-				float s1 = backgroundPart[0].GetComponent<MSprite>().scaleX;
-				backgroundPart[i].GetComponent<MSprite>().scaleY = s1;
-				s.scaleX = s1;
+				float firstScale = backgroundPart[0].GetComponent<MSprite>().scaleX;
+				backgroundPart[i].GetComponent<MSprite>().scaleY = firstScale;
+				s.scaleX = firstScale;
 			}
 
 			for(int i = 0; i < backgroundPart.Count - 1; i++){
